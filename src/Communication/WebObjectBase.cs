@@ -110,7 +110,7 @@ namespace Communication
 		/// <param name='parameters'>
 		/// Request parameters if needed.
 		/// </param>
-		protected static string MakeRequest(string url, string requestMethod, string contentType, params string[] parameters)
+		protected static string MakeRequest(string url, string requestMethod, string contentType = null, params string[] parameters)
 		{
 			HttpWebResponse response = null;
 			string json = string.Empty;
@@ -176,7 +176,7 @@ namespace Communication
 		/// <param name='parameters'>
 		/// Request parameters if needed.
 		/// </param>
-		protected static void MakeRequest(AsyncCallback requestCallback, string url, string requestMethod, string contentType, params string[] parameters)
+		protected static void MakeRequest(AsyncCallback requestCallback, string url, string requestMethod, string contentType = null, params string[] parameters)
 		{
 			try
 			{	

@@ -1,0 +1,11 @@
+namespace Communication
+{
+	/// <summary>
+	/// Device types of the push notification calls; the member's name is the value sent.
+	/// </summary>
+	public enum OS
+	{
+		ios,
+		android
+	}
+}

@@ -1,0 +1,67 @@
+// Stand-in for the TouchScript package's gestures. The host plays the touch screen: it sets a
+// gesture's delta, then calls SetState, which raises StateChanged.
+using System;
+using UnityEngine;
+
+namespace TouchScript.Events
+{
+	public class GestureStateChangeEventArgs : EventArgs
+	{
+		public GestureStateChangeEventArgs(TouchScript.Gestures.Gesture.GestureState state, TouchScript.Gestures.Gesture.GestureState previousState)
+		{
+			State = state;
+			PreviousState = previousState;
+		}
+
+		public TouchScript.Gestures.Gesture.GestureState State { get; private set; }
+		public TouchScript.Gestures.Gesture.GestureState PreviousState { get; private set; }
+	}
+}
+
+namespace TouchScript.Gestures
+{
+	public class Gesture : MonoBehaviour
+	{
+		public enum GestureState
+		{
+			Possible,
+			Began,
+			Changed,
+			Ended,
+			Recognized
+		}
+
+		public event EventHandler<TouchScript.Events.GestureStateChangeEventArgs> StateChanged;
+
+		public GestureState State { get; private set; }
+
+		public void SetState(GestureState state)
+		{
+			GestureState previous = State;
+			State = state;
+			if (StateChanged != null)
+			{
+				StateChanged(this, new TouchScript.Events.GestureStateChangeEventArgs(state, previous));
+			}
+		}
+	}
+
+	public class TapGesture : Gesture
+	{
+	}
+
+	public class PanGesture : Gesture
+	{
+		public Vector3 WorldDeltaPosition { get; set; }
+	}
+
+	public class ScaleGesture : Gesture
+	{
+		public float LocalDeltaScale { get; set; } = 1;
+	}
+
+	public class RotateGesture : Gesture
+	{
+		public float LocalDeltaRotation { get; set; }
+	}
+}
