@@ -18,9 +18,10 @@ namespace Communication
 		{
 			string endpointString = "https://api.cloud.appcelerator.com/v1/places/create.json";
 			endpointString += "?key=" + appKey;
-			// Only the name is sent, together with a fixed country value. Tags, custom fields and
-			// userID are accepted but never used, and the name itself is not checked for empty.
-			return MakeRequest(endpointString, "POST","application/x-www-form-urlencoded","name",name,"country","Russia");
+			// The name is sent with a fixed country value, the tags, custom fields and userID;
+			// the name itself is not checked for empty.
+			return MakeRequest(endpointString, "POST","application/x-www-form-urlencoded","name",name,"country","Russia",
+			                   "tags", GenerateCSVString(tags), "custom_fields", GenerateJsonQueryString(customFields), "user_id", userID);
 		}
 		
 		public static string Query(string appKey, Dictionary<string, string> where=null, List<string> order=null, 
@@ -65,9 +66,10 @@ namespace Communication
 			string endpointString = "https://api.cloud.appcelerator.com/v1/places/create.json";
 			endpointString += "?key=" + appKey;
 			
-			// This mirrors the blocking Create: it sends only the name and the same fixed country,
-			// and ignores the optional arguments.
-			MakeRequest(callback, endpointString, "POST","application/x-www-form-urlencoded","name",name,"country","Russia");
+			// This mirrors the blocking Create: the name, the same fixed country and the optional
+			// arguments.
+			MakeRequest(callback, endpointString, "POST","application/x-www-form-urlencoded","name",name,"country","Russia",
+			            "tags", GenerateCSVString(tags), "custom_fields", GenerateJsonQueryString(customFields), "user_id", userID);
 		}
 		
 		public static void Query(AsyncCallback callback, string appKey, Dictionary<string, string> where=null, List<string> order=null, 
