@@ -34,9 +34,9 @@ public class BLObjectGestures : MonoBehaviour
 
 	public void ResetTransformations()
 	{
-		mainTransform.position = BLObjectGestures.initialTransform.position;
-		mainTransform.rotation = BLObjectGestures.initialTransform.localRotation;
-		transform.localScale = BLObjectGestures.initialTransform.localScale;
+		mainTransform.position = initialTransform.position;
+		mainTransform.rotation = initialTransform.localRotation;
+		transform.localScale = initialTransform.localScale;
 		
 		// Re-reads the targets so smoothing does not pull back toward old values.
 		SetInitialValues();
@@ -44,21 +44,22 @@ public class BLObjectGestures : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Static fields: one saved transform shared by every BLObjectGestures instance. The last to
-	/// save wins.
+	/// The transform saved at start, one for each BLObjectGestures.
 	/// </summary>
-	struct initialTransform
+	struct InitialTransform
 	{
-		public static Vector3 position;
-		public static Quaternion localRotation;
-		public static Vector3 localScale;
+		public Vector3 position;
+		public Quaternion localRotation;
+		public Vector3 localScale;
 	}
+
+	InitialTransform initialTransform;
 
 	void SetInitialTransform()
 	{
-		BLObjectGestures.initialTransform.position = mainTransform.position;
-		BLObjectGestures.initialTransform.localRotation = mainTransform.rotation;
-		BLObjectGestures.initialTransform.localScale = transform.localScale;
+		initialTransform.position = mainTransform.position;
+		initialTransform.localRotation = mainTransform.rotation;
+		initialTransform.localScale = transform.localScale;
 	}
 
 	void SetInitialValues()

@@ -57,7 +57,8 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> all = new List<GameObject>();
 		internal readonly List<Component> components = new List<Component>();
-		bool activeSelf = true;
+
+		public bool activeSelf { get; private set; } = true;
 
 		public Transform transform { get; private set; }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
