@@ -30,15 +30,15 @@ public class BLQualityManager : MonoBehaviour
 		
 		float targetFill = pixels * (minFramerate / 1000000.0f);
 		
-		// Each later test overwrites the earlier ones, so only below 30 (2000) or 30 and up (3000)
-		// remains; the reported fillrate is always replaced.
+		// One chain: under 10 (1000), under 20 (1300), under 30 (2000), else 3000; the reported
+		// fillrate is always replaced.
 		if (shaderLevel < 10) fillrate = 1000;
 		
-		if (shaderLevel < 20) fillrate = 1300;
+		else if (shaderLevel < 20) fillrate = 1300;
 		
-		if (shaderLevel < 30) fillrate = 2000;
+		else if (shaderLevel < 30) fillrate = 2000;
 		
-		if (shaderLevel >= 30) fillrate = 3000;
+		else fillrate = 3000;
 		
 		// Example: shader level 30, 4 cores, 512 MB gives 3000*2*2 = 12000.
 		if (cores >= 6) fillrate *= 3;
