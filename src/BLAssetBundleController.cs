@@ -35,7 +35,7 @@ public class BLAssetBundleController : MonoBehaviour {
 	}
 	
 	public void DownloadBundle(){
-		
+		LoadSceneFromBundle ();
 	}
 	
 	public void LoadSceneFromBundle(){
