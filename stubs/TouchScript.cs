@@ -25,9 +25,7 @@ namespace TouchScript.Gestures
 		public enum GestureState
 		{
 			Possible,
-			Began,
 			Changed,
-			Ended,
 			Recognized
 		}
 
