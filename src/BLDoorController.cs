@@ -30,11 +30,11 @@ public class BLDoorController : MonoBehaviour
 		
 		switch(DoorRotationAxis)
 		{
-			case(RotationAxises.X): lookDesiredRot = Quaternion.Euler(finalPosition, transform.localRotation.y, transform.localRotation.z);
+			case(RotationAxises.X): lookDesiredRot = Quaternion.Euler(finalPosition, transform.localRotation.eulerAngles.y, transform.localRotation.eulerAngles.z);
 			break;
-			case(RotationAxises.Y): lookDesiredRot = Quaternion.Euler(transform.localRotation.x, finalPosition, transform.localRotation.z);
+			case(RotationAxises.Y): lookDesiredRot = Quaternion.Euler(transform.localRotation.eulerAngles.x, finalPosition, transform.localRotation.eulerAngles.z);
 			break;
-			case(RotationAxises.Z): lookDesiredRot = Quaternion.Euler(transform.localRotation.x, transform.localRotation.y, finalPosition);
+			case(RotationAxises.Z): lookDesiredRot = Quaternion.Euler(transform.localRotation.eulerAngles.x, transform.localRotation.eulerAngles.y, finalPosition);
 			break;
 		}
 
@@ -114,11 +114,11 @@ public class BLDoorController : MonoBehaviour
 		// Starts the door at ClosedPosition to match the initial Off state.
 		switch(DoorRotationAxis)
 		{
-			case(RotationAxises.X): transform.localRotation = Quaternion.Euler(ClosedPosition, transform.localRotation.y, transform.localRotation.z);
+			case(RotationAxises.X): transform.localRotation = Quaternion.Euler(ClosedPosition, transform.localRotation.eulerAngles.y, transform.localRotation.eulerAngles.z);
 				break;
-			case(RotationAxises.Y): transform.localRotation = Quaternion.Euler(transform.localRotation.x, ClosedPosition, transform.localRotation.z);
+			case(RotationAxises.Y): transform.localRotation = Quaternion.Euler(transform.localRotation.eulerAngles.x, ClosedPosition, transform.localRotation.eulerAngles.z);
 				break;
-			case(RotationAxises.Z): transform.localRotation = Quaternion.Euler(transform.localRotation.x, transform.localRotation.y, ClosedPosition);
+			case(RotationAxises.Z): transform.localRotation = Quaternion.Euler(transform.localRotation.eulerAngles.x, transform.localRotation.eulerAngles.y, ClosedPosition);
 				break;
 		}
 	}
