@@ -58,6 +58,7 @@ public class BLSimpleTextureScrollControl : MonoBehaviour
 			renderer.lightmapIndex = lightmapIndexes[currentEnvironment];
 			
 			ScrollValue = ScrollValues[currentEnvironment];
+			this.currentEnvironment = currentEnvironment;
 		}
 	}
 }

@@ -183,7 +183,7 @@ public class LookTests : SceneTest
 		button.SetTextureIndex();
 		button.SetRotationValue();
 		Frames.Play();
-		Assert.Equal(new object[] { "Env/Night", "Env/Night", 4, 6f }, new object[] { water.GetTexture("_MainTex").name, water.GetTexture("_Detail").name, river.renderer.lightmapIndex, water.GetFloat("_ScrollY") });
+		Assert.Equal(new object[] { "Env/Night", "Env/Night", 4, 6f, 1 }, new object[] { water.GetTexture("_MainTex").name, water.GetTexture("_Detail").name, river.renderer.lightmapIndex, water.GetFloat("_ScrollY"), scroll.CurrentEnvironment });
 	}
 
 	[Theory]
