@@ -23,10 +23,10 @@ public class BLAssetBundleController : MonoBehaviour {
 		bundleLoader = new WWW(assetBundleObject.url);
 		yield return bundleLoader;
 		if (bundleLoader.error == null) {
-			// The row is updated with this path before the bytes are written to the same path.
+			// The row is stored or updated with this path before the bytes are written to the same path.
 			assetBundleObject.bundleLocalPath =  MonoSingleton<BLAssetBundlesManager>.Instance.ApplicationResourcesPath + assetBundleObject.id;
 			MonoSingleton<BLAssetBundlesManager>.Instance.SQLLiteConnection.RunInTransaction (() => {
-				MonoSingleton<BLAssetBundlesManager>.Instance.SQLLiteConnection.Update(assetBundleObject);
+				MonoSingleton<BLAssetBundlesManager>.Instance.SQLLiteConnection.InsertOrReplace(assetBundleObject);
 			});
 			System.IO.File.WriteAllBytes (assetBundleObject.bundleLocalPath,bundleLoader.bytes);
 			bundleLoader = null;

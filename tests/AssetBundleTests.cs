@@ -85,7 +85,6 @@ public class AssetBundleTests : CloudTest
 	{
 		File.WriteAllText(Path.Combine(Folder, "door.bundle"), "bundle bytes");
 		BLAssetBundleController card = Card();
-		MonoSingleton<BLAssetBundlesManager>.Instance.SQLLiteConnection.Insert(card.assetBundleObject);
 
 		card.LoadSceneFromBundle();
 		card.LoadSceneFromBundle();
