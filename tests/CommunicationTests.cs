@@ -74,16 +74,17 @@ public class CommunicationTests : CloudTest
 	[Fact]
 	public void EventsQueryAndSearchFindTheStoredEvents()
 	{
-		Events.Create(Key, "party", DateTime.UtcNow);
-		Events.Create(Key, "talk", DateTime.UtcNow);
-		var talk = new Dictionary<string, string> { { "name", "talk" } };
+		DateTime start = DateTime.UtcNow;
+		Events.Create(Key, "party", start.AddDays(1));
+		Events.Create(Key, "C++ meetup", start);
+		var meetup = new Dictionary<string, string> { { "name", "C++ meetup" } };
 
-		Assert.Equal("talk", First(Events.Query(Key, talk), "events")["name"]);
-		Assert.Equal("talk", First(Events.Query(Key, 5, 0, talk), "events")["name"]);
-		Assert.Equal("talk", First(Events.QueryOccurrences(Key, talk), "events")["name"]);
-		Assert.Single(Records(Events.QueryOccurrences(Key, 5, 0, talk), "events"));
-		Assert.Equal(2, Records(Events.Search(Key, "t", startTime: DateTime.UtcNow), "events").Count);
-		Assert.Equal(2, Records(Events.SearchOccurrences(Key, "t", endTime: DateTime.UtcNow), "events").Count);
+		Assert.Equal("C++ meetup", First(Events.Query(Key, meetup), "events")["name"]);
+		Assert.Equal("C++ meetup", First(Events.Query(Key, 5, 0, meetup), "events")["name"]);
+		Assert.Equal("C++ meetup", First(Events.QueryOccurrences(Key, meetup), "events")["name"]);
+		Assert.Single(Records(Events.QueryOccurrences(Key, 5, 0, meetup), "events"));
+		Assert.Equal(2, Records(Events.Search(Key, "t", startTime: start), "events").Count);
+		Assert.Equal(2, Records(Events.SearchOccurrences(Key, "t", startTime: start, endTime: start), "events").Count);
 	}
 
 	[Fact]

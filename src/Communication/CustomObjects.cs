@@ -144,9 +144,7 @@ namespace Communication
 
 				if (!string.IsNullOrEmpty(whereQueryStr))
 				{
-					// The JSON text is appended unescaped; any escaping is left to the request
-					// helper.
-					url += "&where=" + whereQueryStr;
+					url += "&where=" + Uri.EscapeDataString(whereQueryStr);
 				}
 
 				if (!string.IsNullOrEmpty(orderStr))
@@ -189,7 +187,7 @@ namespace Communication
 
 				if (!string.IsNullOrEmpty(whereQueryStr))
 				{
-					url += "&where=" + whereQueryStr;
+					url += "&where=" + Uri.EscapeDataString(whereQueryStr);
 				}
 
 				if (!string.IsNullOrEmpty(orderStr))
@@ -436,7 +434,7 @@ namespace Communication
 
 				if (!string.IsNullOrEmpty(whereQueryStr))
 				{
-					url += "&where=" + whereQueryStr;
+					url += "&where=" + Uri.EscapeDataString(whereQueryStr);
 				}
 
 				if (!string.IsNullOrEmpty(orderStr))
@@ -477,7 +475,7 @@ namespace Communication
 
 				if (!string.IsNullOrEmpty(whereQueryStr))
 				{
-					url += "&where=" + whereQueryStr;
+					url += "&where=" + Uri.EscapeDataString(whereQueryStr);
 				}
 
 				if (!string.IsNullOrEmpty(orderStr))

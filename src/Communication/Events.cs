@@ -117,7 +117,7 @@ namespace Communication
 			// null or empty map or list therefore leaves them out of the address instead of
 			// sending an empty value.
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
@@ -147,7 +147,7 @@ namespace Communication
 			string orderString = WebObjectBase.GenerateCSVString(order);
 		
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
@@ -177,7 +177,7 @@ namespace Communication
 			string orderString = WebObjectBase.GenerateCSVString(order);
 		
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
@@ -207,7 +207,7 @@ namespace Communication
 			string orderString = WebObjectBase.GenerateCSVString(order);
 		
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
@@ -269,7 +269,7 @@ namespace Communication
 			// The start time is sent only when it was given, and it is formatted by the base class
 			// helper ConvertTime.
 			if (startTime != null)
-				url += "&start_time=" + WebObjectBase.ConvertTime(startTime);
+				url += "&start_time=" + Uri.EscapeDataString(WebObjectBase.ConvertTime(startTime));
 		
 			string csv = MakeRequest(url, "GET", null, new string[0]);
 		
@@ -320,9 +320,9 @@ namespace Communication
 			if (distance >= 0)
 				url += "&distance=" + distance;
 			if (startTime != null)
-				url += "&start_time=" + WebObjectBase.ConvertTime(startTime);
+				url += "&start_time=" + Uri.EscapeDataString(WebObjectBase.ConvertTime(startTime));
 			if (endTime != null)
-				url += "&end_time=" + WebObjectBase.ConvertTime(endTime);
+				url += "&end_time=" + Uri.EscapeDataString(WebObjectBase.ConvertTime(endTime));
 		
 			string csv = MakeRequest(url, "GET", null, new string[0]);
 		
@@ -588,7 +588,7 @@ namespace Communication
 			string orderString = WebObjectBase.GenerateCSVString(order);
 		
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
@@ -616,7 +616,7 @@ namespace Communication
 			string orderString = WebObjectBase.GenerateCSVString(order);
 		
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
@@ -644,7 +644,7 @@ namespace Communication
 			string orderString = WebObjectBase.GenerateCSVString(order);
 		
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
@@ -672,7 +672,7 @@ namespace Communication
 			string orderString = WebObjectBase.GenerateCSVString(order);
 		
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
@@ -723,7 +723,7 @@ namespace Communication
 			if (distance >= 0)
 				url += "&distance=" + distance;
 			if (startTime != null)
-				url += "&start_time=" + WebObjectBase.ConvertTime(startTime);
+				url += "&start_time=" + Uri.EscapeDataString(WebObjectBase.ConvertTime(startTime));
 		
 			MakeRequest(callback, url, "GET", null, new string[0]);
 		}
@@ -773,9 +773,9 @@ namespace Communication
 			if (distance >= 0)
 				url += "&distance=" + distance;
 			if (startTime != null)
-				url += "&start_time=" + WebObjectBase.ConvertTime(startTime);
+				url += "&start_time=" + Uri.EscapeDataString(WebObjectBase.ConvertTime(startTime));
 			if (endTime != null)
-				url += "&end_time=" + WebObjectBase.ConvertTime(endTime);
+				url += "&end_time=" + Uri.EscapeDataString(WebObjectBase.ConvertTime(endTime));
 		
 			MakeRequest(callback, url, "GET", null, new string[0]);
 		}

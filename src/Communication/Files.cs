@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
@@ -35,7 +36,7 @@ namespace Communication
 			string orderString = WebObjectBase.GenerateCSVString(order);
 		
 			if (!string.IsNullOrEmpty(whereJsonString))
-				url += "&where=" + whereJsonString;
+				url += "&where=" + Uri.EscapeDataString(whereJsonString);
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		

@@ -43,9 +43,7 @@ namespace Communication
 
 			if (!string.IsNullOrEmpty(whereStr))
 			{
-				// The JSON is appended to the URL without encoding here, so any escaping depends
-				// on GenerateJsonQueryString.
-				endpointString += "&where=" + whereStr;
+				endpointString += "&where=" + Uri.EscapeDataString(whereStr);
 			}
 			
 			if (!string.IsNullOrEmpty(orderStr))	
@@ -87,7 +85,7 @@ namespace Communication
 			
 			if (!string.IsNullOrEmpty(whereStr))
 			{
-				endpointString += "&where=" + whereStr;
+				endpointString += "&where=" + Uri.EscapeDataString(whereStr);
 			}
 			
 			if (!string.IsNullOrEmpty(orderStr))	
