@@ -34,11 +34,6 @@ namespace Holoville.HOTween
 		internal EaseType ease = EaseType.EaseInOutSine;
 		internal Action onComplete;
 
-		public TweenParms Prop(string propName, object endValue)
-		{
-			return Prop(propName, endValue, false);
-		}
-
 		public TweenParms Prop(string propName, object endValue, bool isRelative)
 		{
 			props.Add(new Plugins.TweenPlugin(endValue, null) { name = propName, isRelative = isRelative });

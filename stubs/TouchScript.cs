@@ -7,14 +7,12 @@ namespace TouchScript.Events
 {
 	public class GestureStateChangeEventArgs : EventArgs
 	{
-		public GestureStateChangeEventArgs(TouchScript.Gestures.Gesture.GestureState state, TouchScript.Gestures.Gesture.GestureState previousState)
+		public GestureStateChangeEventArgs(TouchScript.Gestures.Gesture.GestureState state)
 		{
 			State = state;
-			PreviousState = previousState;
 		}
 
 		public TouchScript.Gestures.Gesture.GestureState State { get; private set; }
-		public TouchScript.Gestures.Gesture.GestureState PreviousState { get; private set; }
 	}
 }
 
@@ -24,22 +22,17 @@ namespace TouchScript.Gestures
 	{
 		public enum GestureState
 		{
-			Possible,
 			Changed,
 			Recognized
 		}
 
 		public event EventHandler<TouchScript.Events.GestureStateChangeEventArgs> StateChanged;
 
-		public GestureState State { get; private set; }
-
 		public void SetState(GestureState state)
 		{
-			GestureState previous = State;
-			State = state;
 			if (StateChanged != null)
 			{
-				StateChanged(this, new TouchScript.Events.GestureStateChangeEventArgs(state, previous));
+				StateChanged(this, new TouchScript.Events.GestureStateChangeEventArgs(state));
 			}
 		}
 	}

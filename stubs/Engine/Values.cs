@@ -170,11 +170,6 @@ namespace UnityEngine
 		{
 			return new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	public static class Mathf
@@ -240,10 +235,5 @@ namespace UnityEngine
 	public struct Matrix4x4
 	{
 		internal float fieldOfView;
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "perspective {0:F1}", fieldOfView);
-		}
 	}
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -50,7 +49,6 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; }
 		public bool isDone { get; private set; }
 		public float progress { get { return isDone ? 1 : 0; } }
-		public string text { get { return bytes == null ? null : Encoding.UTF8.GetString(bytes); } }
 
 		public AssetBundle assetBundle
 		{
