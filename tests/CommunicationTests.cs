@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Communication;
@@ -23,6 +24,7 @@ public class CommunicationTests : CloudTest
 
 		Assert.Equal(id, First(Users.Delete(Key), "users")["id"]);
 		Assert.Empty(Records(Users.Show(Key, id), "users"));
+		Assert.Empty(Records(Users.ShowMe(Key), "users"));
 	}
 
 	[Fact]
@@ -30,6 +32,8 @@ public class CommunicationTests : CloudTest
 	{
 		Users.Create(Key, "bob@example.com", "pw123", "pw123", "bob");
 		Assert.Equal("", Users.Login(Key, "bob", "wrong"));
+		Assert.Equal("", Users.Login(Key, "", "pw123"));
+		Assert.Contains("(400)", Log.ToString());
 
 		string id = (string)First(Users.Login(Key, "bob", "pw123"), "users")["id"];
 		Assert.Equal(id, First(Users.ShowMe(Key), "users")["id"]);
@@ -83,8 +87,8 @@ public class CommunicationTests : CloudTest
 		Assert.Equal("C++ meetup", First(Events.Query(Key, 5, 0, meetup), "events")["name"]);
 		Assert.Equal("C++ meetup", First(Events.QueryOccurrences(Key, meetup), "events")["name"]);
 		Assert.Single(Records(Events.QueryOccurrences(Key, 5, 0, meetup), "events"));
-		Assert.Equal(2, Records(Events.Search(Key, "t", startTime: start), "events").Count);
-		Assert.Equal(2, Records(Events.SearchOccurrences(Key, "t", startTime: start, endTime: start), "events").Count);
+		Assert.Equal("C++ meetup", First(Events.Search(Key, "t", startTime: start), "events")["name"]);
+		Assert.Single(Records(Events.SearchOccurrences(Key, "t", startTime: start, endTime: start), "events"));
 	}
 
 	[Fact]
@@ -110,17 +114,19 @@ public class CommunicationTests : CloudTest
 		string id = (string)sent["id"];
 		Assert.Equal("u1,u2", sent["to_ids"]);
 		Assert.Equal(id, First(Messages.Reply(Key, id, "back"), "messages")["message_id"]);
+		string other = (string)First(Messages.Create(Key, new List<string> { "u3" }, "other"), "messages")["id"];
 
 		Assert.Equal("hello", First(Messages.Show(Key, id), "messages")["body"]);
-		foreach (string list in new[] { Messages.ShowInbox(Key), Messages.ShowSent(Key), Messages.ShowThread(Key, id), Messages.ShowThreads(Key) })
+		foreach (string list in new[] { Messages.ShowInbox(Key), Messages.ShowSent(Key), Messages.ShowThreads(Key) })
 		{
-			Assert.Equal(2, Records(list, "messages").Count);
+			Assert.Equal(3, Records(list, "messages").Count);
 		}
+		Assert.Equal(2, Records(Messages.ShowThread(Key, id), "messages").Count);
 
-		Assert.Empty(Records(Messages.DeleteThread(Key, id), "messages"));
-		Assert.Contains(Service.Requests, r => r.Method == "DELETE" && r.Path.EndsWith("delete/thread.json?key=app-key&thread_id=" + id));
-		Assert.Equal(id, First(Messages.Delete(Key, id), "messages")["id"]);
-		Assert.Single(Records(Messages.ShowInbox(Key), "messages"));
+		Messages.DeleteThread(Key, id);
+		Assert.Equal(other, First(Messages.ShowInbox(Key), "messages")["id"]);
+		Assert.Equal(other, First(Messages.Delete(Key, other), "messages")["id"]);
+		Assert.Empty(Records(Messages.ShowInbox(Key), "messages"));
 	}
 
 	[Fact]
@@ -146,17 +152,18 @@ public class CommunicationTests : CloudTest
 	[Fact]
 	public void PushNotificationsSubscribeNotifyQueryAndUnsubscribe()
 	{
+		Users.Create(Key, "ann@example.com", "pw", "pw", "ann");
+		string user = (string)First(Users.Login(Key, "ann", "pw"), "users")["id"];
 		var device = First(Answer(callback => PushNotifications.Subscribe(callback, Key, "news", OS.android, "tok1")), "push_notification");
 		Assert.Equal(new object[] { "news", "android", "tok1" }, new[] { device["channel"], device["type"], device["device_token"] });
 		Assert.Equal("ios", First(Answer(callback => PushNotifications.SubscribeToken(callback, Key, "news", OS.ios, "tok2")), "push_notification")["type"]);
 		Assert.Equal("u1,u2", First(Answer(callback => PushNotifications.Notify(callback, Key, "news", new List<string> { "u1", "u2" }, "hey")), "push_notification")["to_ids"]);
 		Assert.Equal("tok1", First(Answer(callback => PushNotifications.NotifyTokens(callback, Key, "news", new List<string> { "tok1" }, "hey")), "push_notification")["to_tokens"]);
-		Assert.Equal(4, Records(Answer(callback => PushNotifications.Query(callback, Key, "u1", "news", null, null)), "push_notification").Count);
+		Assert.Equal("tok1", ((Hashtable)Assert.Single(Records(Answer(callback => PushNotifications.Query(callback, Key, user, "news", null, null)), "push_notification")))["device_token"]);
 
-		Answer(callback => PushNotifications.Unsubscribe(callback, Key, "news", "tok1", "u1"));
-		Answer(callback => PushNotifications.UnsubscribeToken(callback, Key, "news", "tok2"));
-		Assert.Equal(new[] { "/v1/push_notification/unsubscribe.json?key=app-key&channel=news&device_token=tok1&user_id=u1", "/v1/push_notification/unsubscribe_token.json?key=app-key&channel=news&device_token=tok2" },
-		             Service.Requests.Where(r => r.Method == "DELETE").Select(r => r.Path));
+		Assert.Equal("tok1", First(Answer(callback => PushNotifications.Unsubscribe(callback, Key, "news", "tok1", user)), "push_notification")["device_token"]);
+		Assert.Equal("tok2", First(Answer(callback => PushNotifications.UnsubscribeToken(callback, Key, "news", "tok2")), "push_notification")["device_token"]);
+		Assert.DoesNotContain(Records(Answer(callback => PushNotifications.Query(callback, Key, user, "news", null, null)), "push_notification").Cast<Hashtable>(), r => r.ContainsKey("device_token"));
 	}
 
 	[Fact]

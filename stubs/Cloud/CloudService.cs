@@ -148,12 +148,23 @@ namespace Cloud
 				Cookie cookie = request.Cookies["session"];
 				string session = cookie != null ? cookie.Value : string.Empty;
 				List<Dictionary<string, string>> found;
-				lock (collections)
+				int code;
+				try
 				{
-					found = Act(request.HttpMethod, collection, action, word, form, request.QueryString, session, response);
+					lock (collections)
+					{
+						found = Act(request.HttpMethod, collection, action, word, form, request.QueryString, session, response);
+					}
+					code = found != null ? 200 : 401;
 				}
-				response.StatusCode = found != null ? 200 : 401;
-				answer = Encoding.UTF8.GetBytes(Json(found != null ? 200 : 401, method, word, found ?? new List<Dictionary<string, string>>()));
+				catch (Exception)
+				{
+					// A request that the service cannot handle, such as a login with no login field.
+					found = null;
+					code = 400;
+				}
+				response.StatusCode = code;
+				answer = Encoding.UTF8.GetBytes(Json(code, method, word, found ?? new List<Dictionary<string, string>>()));
 			}
 			response.OutputStream.Write(answer, 0, answer.Length);
 			response.Close();
@@ -180,7 +191,7 @@ namespace Cloud
 					}
 					string id = Guid.NewGuid().ToString("N");
 					sessions[id] = user;
-					response.SetCookie(new Cookie("session", id));
+					response.SetCookie(new Cookie("session", id, "/"));
 					return new List<Dictionary<string, string>> { user };
 				case "users/logout":
 					sessions.Remove(session);
@@ -193,18 +204,28 @@ namespace Cloud
 				case "POST":
 					Dictionary<string, string> record = new Dictionary<string, string>(form);
 					record["id"] = Guid.NewGuid().ToString("N");
+					if (collection == "messages")
+					{
+						// A message starts its own thread; a reply joins the thread of the message it answers.
+						record["thread_id"] = action == "reply" ? records.First(r => r["id"] == form["message_id"])["thread_id"] : record["id"];
+					}
+					if (action == "subscribe" && user != null)
+					{
+						record["user_id"] = user["id"];
+					}
 					records.Add(record);
 					return new List<Dictionary<string, string>> { record };
 				case "PUT":
-					List<Dictionary<string, string>> updated = collection == "users" ? me : Match(records, word, form, null);
+					List<Dictionary<string, string>> updated = collection == "users" ? me : Match(records, word, form, null, false);
 					updated.ForEach(r => form.ToList().ForEach(field => r[field.Key] = field.Value));
 					return updated;
 				case "DELETE":
-					List<Dictionary<string, string>> deleted = collection == "users" ? me : Match(records, word, Fields(query), null);
+					List<Dictionary<string, string>> deleted = collection == "users" ? me : Match(records, word, Fields(query), null, true);
 					records.RemoveAll(deleted.Contains);
+					sessions.Where(s => deleted.Contains(s.Value)).ToList().ForEach(s => sessions.Remove(s.Key));
 					return deleted;
 				default:
-					return Match(records, word, Fields(query), query["where"] ?? string.Empty);
+					return Match(records, word, Fields(query), query["where"] ?? string.Empty, true);
 			}
 		}
 
@@ -221,25 +242,26 @@ namespace Cloud
 
 		/// <summary>
 		/// The records named by the id fields (id, ids, and the collection's own word_id and
-		/// word_ids) that hold each string pair of the where JSON; with no id field a PUT or DELETE
-		/// names none and a GET every record.
+		/// word_ids) that hold each string pair of the where JSON and, byFields, the value of each
+		/// other field that the collection's records hold; a PUT or DELETE that names none of these
+		/// names no record, and a GET every record.
 		/// </summary>
-		static List<Dictionary<string, string>> Match(List<Dictionary<string, string>> records, string word, Dictionary<string, string> fields, string where)
+		static List<Dictionary<string, string>> Match(List<Dictionary<string, string>> records, string word, Dictionary<string, string> fields, string where, bool byFields)
 		{
 			string singular = word.EndsWith("s") ? word.Substring(0, word.Length - 1) : word;
 			string[] idFields = { "id", "ids", singular + "_id", singular + "_ids" };
 			string[] ids = fields.Where(f => idFields.Contains(f.Key)).SelectMany(f => f.Value.Split(',')).ToArray();
 			bool named = fields.Keys.Any(idFields.Contains);
-			List<KeyValuePair<string, string>> pairs = new List<KeyValuePair<string, string>>();
+			List<KeyValuePair<string, string>> pairs = fields.Where(f => byFields && !idFields.Contains(f.Key) && records.Any(r => r.ContainsKey(f.Key))).ToList();
 			if (!string.IsNullOrEmpty(where))
 			{
 				using (JsonDocument document = JsonDocument.Parse(where))
 				{
-					pairs = document.RootElement.EnumerateObject().Where(p => p.Value.ValueKind == JsonValueKind.String)
-						.Select(p => new KeyValuePair<string, string>(p.Name, p.Value.GetString())).ToList();
+					pairs.AddRange(document.RootElement.EnumerateObject().Where(p => p.Value.ValueKind == JsonValueKind.String)
+						.Select(p => new KeyValuePair<string, string>(p.Name, p.Value.GetString())));
 				}
 			}
-			else if (!named && where == null)
+			else if (!named && pairs.Count == 0 && where == null)
 			{
 				return new List<Dictionary<string, string>>();
 			}
