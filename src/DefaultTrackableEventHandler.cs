@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class DefaultTrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 {
-	private TrackableBehaviour mTrackableBehaviour;
+	private TrackableBehaviour trackableBehaviour;
 
 	ActionStates actionState = ActionStates.Off;
 	public ActionStates ActionState { get { return actionState; } }
@@ -15,10 +15,10 @@ public class DefaultTrackableEventHandler : MonoBehaviour, ITrackableEventHandle
 
 	void Start()
 	{
-		mTrackableBehaviour = GetComponent<TrackableBehaviour>();
-		if (mTrackableBehaviour != null)
+		trackableBehaviour = GetComponent<TrackableBehaviour>();
+		if (trackableBehaviour != null)
 		{
-			mTrackableBehaviour.RegisterTrackableEventHandler(this);
+			trackableBehaviour.RegisterTrackableEventHandler(this);
 		}
 	}
 
