@@ -29,8 +29,12 @@ public class BLAssetBundleController : MonoBehaviour {
 				MonoSingleton<BLAssetBundlesManager>.Instance.SQLLiteConnection.InsertOrReplace(assetBundleObject);
 			});
 			System.IO.File.WriteAllBytes (assetBundleObject.bundleLocalPath,bundleLoader.bytes);
+			bundleLoader.Dispose ();
 			bundleLoader = null;
 			assetStatus = AssetStatuses.Updated;
+		} else {
+			bundleLoader.Dispose ();
+			assetStatus = AssetStatuses.NeedUpdate;
 		}
 	}
 	
@@ -40,7 +44,7 @@ public class BLAssetBundleController : MonoBehaviour {
 	
 	public void LoadSceneFromBundle(){
 		// This keeps a second download from starting while one is running; only a successful
-		// download sets the status to Updated.
+		// download sets the status to Updated, and a failed one sets NeedUpdate so it can be retried.
 		if (assetStatus != AssetStatuses.Updating) {
 			assetStatus = AssetStatuses.Updating;
 			StartCoroutine (DownloadCurrentBundle ());
@@ -111,6 +115,7 @@ public class BLAssetBundleController : MonoBehaviour {
 			imageLoader.Dispose ();
 		} else {
 			Debug.LogError (imageLoader.error);
+			imageLoader.Dispose ();
 		}
 	}
 
@@ -139,14 +144,18 @@ public class BLAssetBundleController : MonoBehaviour {
 			imageLoader.Dispose ();
 		} else {
 			Debug.LogError (imageLoader.error);
+			imageLoader.Dispose ();
 		}
 	}
 
 	/// <summary>
-	/// A fresh texture is made for each load; LoadImageIntoTexture replaces the 4x4 size with the
-	/// image's own.
+	/// A fresh texture is made for each load, and the previous one is destroyed; LoadImageIntoTexture
+	/// replaces the 4x4 size with the image's own.
 	/// </summary>
 	private void CreateNewBundleImage(){
+		if (localBundleTexture != null) {
+			Destroy (localBundleTexture);
+		}
 		switch (Application.platform) {
 		case RuntimePlatform.Android:
 			localBundleTexture = new Texture2D(4,4,TextureFormat.DXT1,false);

@@ -81,23 +81,26 @@ public class AssetBundleTests : CloudTest
 	}
 
 	[Fact]
-	public void TheBundleDownloadsOnceIntoItsFileAndRow()
+	public void TheBundleDownloadsOnceIntoItsFileAndRowAndAFailedDownloadCanBeRetried()
 	{
-		File.WriteAllText(Path.Combine(Folder, "door.bundle"), "bundle bytes");
 		BLAssetBundleController card = Card();
+		card.LoadSceneFromBundle();
+		Frames.Play();
+		Assert.Equal(AssetStatuses.NeedUpdate, card.assetStatus);
 
+		File.WriteAllText(Path.Combine(Folder, "door.bundle"), "bundle bytes");
 		card.LoadSceneFromBundle();
 		card.LoadSceneFromBundle();
 		Assert.Equal(AssetStatuses.Updating, card.assetStatus);
 		Frames.Play();
 		string path = MonoSingleton<BLAssetBundlesManager>.Instance.ApplicationResourcesPath + "b1";
-		Assert.Equal(new object[] { AssetStatuses.Updated, 1, "bundle bytes", path }, new object[] { card.assetStatus, Served("/door.bundle"), File.ReadAllText(path),
+		Assert.Equal(new object[] { AssetStatuses.Updated, 2, "bundle bytes", path }, new object[] { card.assetStatus, Served("/door.bundle"), File.ReadAllText(path),
 			MonoSingleton<BLAssetBundlesManager>.Instance.SQLLiteConnection.Table<BLAssetBundleObject>().Single().bundleLocalPath });
 
 		card.DownloadBundle();
 		Assert.Equal(AssetStatuses.Updating, card.assetStatus);
 		Frames.Play();
-		Assert.Equal(new object[] { AssetStatuses.Updated, 2 }, new object[] { card.assetStatus, Served("/door.bundle") });
+		Assert.Equal(new object[] { AssetStatuses.Updated, 3 }, new object[] { card.assetStatus, Served("/door.bundle") });
 	}
 
 	[Fact]

@@ -446,9 +446,12 @@ namespace UnityEngine
 					}
 					else
 					{
-						Component component = (Component)obj;
-						component.destroyed = true;
-						component.gameObject.components.Remove(component);
+						obj.destroyed = true;
+						Component component = obj as Component;
+						if (component != null)
+						{
+							component.gameObject.components.Remove(component);
+						}
 					}
 				}
 				destroyQueue.Clear();
