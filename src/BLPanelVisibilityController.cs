@@ -109,19 +109,21 @@ public class BLPanelVisibilityController : MonoBehaviour
 	
 	public void FastHide()
 	{
-		// Sets Off directly, bypassing the Busy guard, so it cuts a running fade short; the tween
-		// may still finish and call its own callback later.
+		// Sets Off directly, bypassing the Busy guard, and kills a running fade, so that it cuts the
+		// fade short and its callback never runs.
 		currentActionStatus = ActionStates.Off;
 			
 		switch(currentParentObjectType)
 		{
 			case ParentObjectTypes.Panel:
 			{
+				HOTween.Kill(parentPanel);
 				parentPanel.alpha = 0;
 				break;
 			}
 			case ParentObjectTypes.Widget:
 			{
+				HOTween.Kill(parentWidget);
 				parentWidget.alpha = 0;
 				break;
 			}

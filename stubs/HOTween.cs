@@ -26,6 +26,17 @@ namespace Holoville.HOTween
 			}
 			runner.tweens.Add(new Tween(target, duration, parms));
 		}
+
+		/// <summary>
+		/// Stops the target's tweens where they are, without their OnComplete.
+		/// </summary>
+		public static void Kill(object target)
+		{
+			if (runner)
+			{
+				runner.tweens.RemoveAll(tween => tween.target == target);
+			}
+		}
 	}
 
 	public class TweenParms
@@ -62,7 +73,7 @@ namespace Holoville.HOTween
 
 	internal class Tween
 	{
-		readonly object target;
+		internal readonly object target;
 		readonly float duration;
 		readonly TweenParms parms;
 		readonly object[] starts;

@@ -105,6 +105,12 @@ public class ARViewTests : SceneTest
 		first.HideOtherPanels();
 		Assert.Equal(ActionStates.Off, second.CurrentActionStatus);
 		Assert.Equal(ActionStates.On, first.CurrentActionStatus);
+
+		second.Interact();
+		Frames.Play(5);
+		first.HideOtherPanels();
+		Frames.Play(26);
+		Assert.Equal(new object[] { ActionStates.Off, 0f }, new object[] { second.CurrentActionStatus, second.GetComponent<UIWidget>().alpha });
 	}
 
 	[Fact]
