@@ -11,7 +11,6 @@ public class BLLayersSwitch : MonoBehaviour {
 	/// <summary>
 	/// Setting this refreshes visibility at once.
 	/// </summary>
-	[SerializeField]
 	public int CurrentLayer
 	{
 		get {return currentLayer;}

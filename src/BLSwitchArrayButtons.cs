@@ -20,7 +20,6 @@ public class BLSwitchArrayButtons : MonoBehaviour
 
 	[SerializeField]
 	private int currentSelectedButton;
-    [SerializeField]
 	public int CurrentSelectedButton
     {
         get

@@ -360,7 +360,7 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute
 	{
 	}
