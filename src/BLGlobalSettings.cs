@@ -7,15 +7,16 @@ public class BLGlobalSettings : MonoSingleton<BLGlobalSettings> {
 
 	public Color GlobalAmbientLightColor = Color.white;
 	/// <summary>
-	/// Starts unlike the white default, so the first Awake pushes the ambient colour.
+	/// Starts unlike the white default, so the first Awake pushes the ambient colour; so do the
+	/// cached fog colour and density.
 	/// </summary>
 	Color CachedAmbientLightColor = Color.black;
 
 	public Color FogColor = Color.white;
-	Color CachedFogColor = Color.white;
+	Color CachedFogColor = Color.black;
 
 	public float FogDensity = 0.01f;
-	float CachedFogDensity = 0.01f;
+	float CachedFogDensity = -1f;
 
 	public float AdditionalTimeMultipler = 1.0f;
 

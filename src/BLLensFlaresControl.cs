@@ -7,7 +7,7 @@ public class BLLensFlaresControl : MonoBehaviour {
 
 	/// <summary>
 	/// Toggles every flare. Busy holds during the loop, and the final On or Off is set only at the
-	/// last element.
+	/// last element; with no flares the status goes back to what it was.
 	/// </summary>
 	public void LensSwitch()
 	{
@@ -40,6 +40,10 @@ public class BLLensFlaresControl : MonoBehaviour {
 					break;
 				}
 
+			}
+			if (lensFlares.Length == 0)
+			{
+				lensFlareStatus = prevState;
 			}
 		}
 	}

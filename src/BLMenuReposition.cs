@@ -22,11 +22,11 @@ public class BLMenuReposition : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Repositions only when both width and height differ from the cached size.
+	/// Repositions when the width or the height differs from the cached size.
 	/// </summary>
 	void Update () 
 	{
-		if (Screen.width != cachedScreenSize.width && Screen.height != cachedScreenSize.height)
+		if (Screen.width != cachedScreenSize.width || Screen.height != cachedScreenSize.height)
 		{
 			RepositeMenu();
 		}
