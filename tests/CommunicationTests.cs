@@ -89,6 +89,8 @@ public class CommunicationTests : CloudTest
 		Assert.Single(Records(Events.QueryOccurrences(Key, 5, 0, meetup), "events"));
 		Assert.Equal("C++ meetup", First(Events.Search(Key, "t", startTime: start), "events")["name"]);
 		Assert.Single(Records(Events.SearchOccurrences(Key, "t", startTime: start, endTime: start), "events"));
+		Events.Search(Key, "rock & roll", latitude: -33.9, longitude: 18.45);
+		Assert.EndsWith("&q=rock%20%26%20roll&latitude=-33.9&longitude=18.45", Service.Requests.Last().Path);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Common;
 using Common.Log;
@@ -217,18 +218,16 @@ namespace Communication
 		}
 
         /// <summary>
-        /// Search by free text, place, user, position and start time. A negative latitude,
-        /// longitude or distance means "not given", because the default is -1 and only values of 0
-        /// or more are sent. As a result, negative coordinates, such as those west of the prime
-        /// meridian or south of the equator, can never be sent. The coordinates are also whole
-        /// numbers.
+        /// Search by free text, place, user, position and start time. A null latitude or
+        /// longitude, or a negative distance, means "not given", because only given coordinates
+        /// and distances of 0 or more are sent.
         /// </summary>
         public static string Search(string appKey,
 									string query = "",
 									string placeID = "",
 									string userID = "",
-									int latitude = -1,
-									int longitude = -1,
+									double? latitude = null,
+									double? longitude = null,
 									int distance = -1,
 									DateTime? startTime = null,
 									int page = 1,
@@ -252,18 +251,18 @@ namespace Communication
             url += "&per_page=" + perPage;
             url += "&response_json_depth=" + responseJsonDepth;
 			
-			// The text, place and user values are added to the address as they are, with no
-			// escaping. Empty or null values are left out.
+			// The text, place and user values are escaped for the address. Empty or null values
+			// are left out.
 			if (!string.IsNullOrEmpty(query))
-				url += "&q=" + query;
+				url += "&q=" + Uri.EscapeDataString(query);
 			if (!string.IsNullOrEmpty(placeID))
-				url += "&place_id=" + placeID;
+				url += "&place_id=" + Uri.EscapeDataString(placeID);
 			if (!string.IsNullOrEmpty(userID))
-				url += "&user_id=" + userID;
-			if (latitude >= 0)
-				url += "&latitude=" + latitude;
-			if (longitude >= 0)
-				url += "&longitude=" + longitude;
+				url += "&user_id=" + Uri.EscapeDataString(userID);
+			if (latitude != null)
+				url += "&latitude=" + latitude.Value.ToString(CultureInfo.InvariantCulture);
+			if (longitude != null)
+				url += "&longitude=" + longitude.Value.ToString(CultureInfo.InvariantCulture);
 			if (distance >= 0)
 				url += "&distance=" + distance;
 			// The start time is sent only when it was given, and it is formatted by the base class
@@ -278,14 +277,14 @@ namespace Communication
 		
         /// <summary>
         /// Same as Search, plus an optional end time, but it returns occurrences. The same rule
-        /// applies here: a value of -1 or any other negative number leaves a coordinate out.
+        /// applies here: a null coordinate or a negative distance is left out.
         /// </summary>
         public static string SearchOccurrences(string appKey,
 											   string query = "",
 											   string placeID = "",
 											   string userID = "",
-											   int latitude = -1,
-											   int longitude = -1,
+											   double? latitude = null,
+											   double? longitude = null,
 											   int distance = -1,
 											   DateTime? startTime = null,
 											   DateTime? endTime = null,
@@ -308,15 +307,15 @@ namespace Communication
             url += "&response_json_depth=" + responseJsonDepth;
 			
 			if (!string.IsNullOrEmpty(query))
-				url += "&q=" + query;
+				url += "&q=" + Uri.EscapeDataString(query);
 			if (!string.IsNullOrEmpty(placeID))
-				url += "&place_id=" + placeID;
+				url += "&place_id=" + Uri.EscapeDataString(placeID);
 			if (!string.IsNullOrEmpty(userID))
-				url += "&user_id=" + userID;
-			if (latitude >= 0)
-				url += "&latitude=" + latitude;
-			if (longitude >= 0)
-				url += "&longitude=" + longitude;
+				url += "&user_id=" + Uri.EscapeDataString(userID);
+			if (latitude != null)
+				url += "&latitude=" + latitude.Value.ToString(CultureInfo.InvariantCulture);
+			if (longitude != null)
+				url += "&longitude=" + longitude.Value.ToString(CultureInfo.InvariantCulture);
 			if (distance >= 0)
 				url += "&distance=" + distance;
 			if (startTime != null)
@@ -680,7 +679,7 @@ namespace Communication
 		}
 
         /// <summary>
-        /// Callback form of Search. Negative coordinate and distance values are left out, and a
+        /// Callback form of Search. Null coordinates and negative distances are left out, and a
         /// depth outside 1 to 8 is replaced by 3.
         /// </summary>
         public static void Search(AsyncCallback callback, 
@@ -688,8 +687,8 @@ namespace Communication
 									string query = "",
 									string placeID = "",
 									string userID = "",
-									int latitude = -1,
-									int longitude = -1,
+									double? latitude = null,
+									double? longitude = null,
 									int distance = -1,
 									DateTime? startTime = null,
 									int page = 1,
@@ -711,15 +710,15 @@ namespace Communication
             url += "&response_json_depth=" + responseJsonDepth;
 			
 			if (!string.IsNullOrEmpty(query))
-				url += "&q=" + query;
+				url += "&q=" + Uri.EscapeDataString(query);
 			if (!string.IsNullOrEmpty(placeID))
-				url += "&place_id=" + placeID;
+				url += "&place_id=" + Uri.EscapeDataString(placeID);
 			if (!string.IsNullOrEmpty(userID))
-				url += "&user_id=" + userID;
-			if (latitude >= 0)
-				url += "&latitude=" + latitude;
-			if (longitude >= 0)
-				url += "&longitude=" + longitude;
+				url += "&user_id=" + Uri.EscapeDataString(userID);
+			if (latitude != null)
+				url += "&latitude=" + latitude.Value.ToString(CultureInfo.InvariantCulture);
+			if (longitude != null)
+				url += "&longitude=" + longitude.Value.ToString(CultureInfo.InvariantCulture);
 			if (distance >= 0)
 				url += "&distance=" + distance;
 			if (startTime != null)
@@ -737,8 +736,8 @@ namespace Communication
 											   string query = "",
 											   string placeID = "",
 											   string userID = "",
-											   int latitude = -1,
-											   int longitude = -1,
+											   double? latitude = null,
+											   double? longitude = null,
 											   int distance = -1,
 											   DateTime? startTime = null,
 											   DateTime? endTime = null,
@@ -761,15 +760,15 @@ namespace Communication
             url += "&response_json_depth=" + responseJsonDepth;
 			
 			if (!string.IsNullOrEmpty(query))
-				url += "&q=" + query;
+				url += "&q=" + Uri.EscapeDataString(query);
 			if (!string.IsNullOrEmpty(placeID))
-				url += "&place_id=" + placeID;
+				url += "&place_id=" + Uri.EscapeDataString(placeID);
 			if (!string.IsNullOrEmpty(userID))
-				url += "&user_id=" + userID;
-			if (latitude >= 0)
-				url += "&latitude=" + latitude;
-			if (longitude >= 0)
-				url += "&longitude=" + longitude;
+				url += "&user_id=" + Uri.EscapeDataString(userID);
+			if (latitude != null)
+				url += "&latitude=" + latitude.Value.ToString(CultureInfo.InvariantCulture);
+			if (longitude != null)
+				url += "&longitude=" + longitude.Value.ToString(CultureInfo.InvariantCulture);
 			if (distance >= 0)
 				url += "&distance=" + distance;
 			if (startTime != null)
