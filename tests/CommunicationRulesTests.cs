@@ -13,6 +13,7 @@ public class CommunicationRulesTests : CloudTest
 		public static string Form(params string[] pairs) { return FormEncode(pairs); }
 		public static string Where(Dictionary<string, string> where) { return GenerateJsonQueryString(where); }
 		public static string Time(DateTime? time) { return ConvertTime(time); }
+		public static void Request(AsyncCallback callback, string url) { MakeRequest(callback, url, "GET"); }
 	}
 
 	[Fact]
@@ -26,6 +27,12 @@ public class CommunicationRulesTests : CloudTest
 		Assert.Equal(4, Log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Length);
 		Assert.All(Log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries), line => Assert.StartsWith("Error", line));
 		Assert.Empty(Service.Requests);
+	}
+
+	[Fact]
+	public void ACallbackRequestThatCannotBeMadeStillCallsBackWithAnEmptyAnswer()
+	{
+		Assert.Equal("", Answer(callback => Helpers.Request(callback, "no address")));
 	}
 
 	[Fact]
@@ -50,6 +57,7 @@ public class CommunicationRulesTests : CloudTest
 	public void GenerateJsonQueryStringQuotesValuesButKeepsAnArrayRaw()
 	{
 		Assert.Equal("{\"name\":\"park\",\"ids\":[\"a\",\"b\"]}", Helpers.Where(new Dictionary<string, string> { { "name", "park" }, { "ids", "[\"a\",\"b\"]" } }));
+		Assert.Equal("{\"name\":\"the \\\"big\\\" \\\\ park\",\"note\":null}", Helpers.Where(new Dictionary<string, string> { { "name", "the \"big\" \\ park" }, { "note", null } }));
 		Assert.Equal("", Helpers.Where(null));
 	}
 

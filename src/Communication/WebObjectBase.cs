@@ -3,6 +3,7 @@ using System.Net;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Common.Log;
 
 namespace Communication
@@ -56,15 +57,17 @@ namespace Communication
 			
 			if(where != null)
 			{
-				// Keys and values are not escaped for JSON, so a quote inside one breaks the
-				// output; a null value throws at StartsWith.
+				// Backslashes and quotes in keys and quoted values are escaped for JSON; a null
+				// value is written as null.
 				json += '{';
 				
 				foreach(KeyValuePair<string, string> keyValue in where)
 				{
-					json += '"' + keyValue.Key + '"' + ':';
-					if(!keyValue.Value.StartsWith("["))
-						json += '"' + keyValue.Value + '"' + ',';
+					json += '"' + keyValue.Key.Replace("\\", "\\\\").Replace("\"", "\\\"") + '"' + ':';
+					if(keyValue.Value == null)
+						json += "null,";
+					else if(!keyValue.Value.StartsWith("["))
+						json += '"' + keyValue.Value.Replace("\\", "\\\\").Replace("\"", "\\\"") + '"' + ',';
 					else
 						json += keyValue.Value + ',';
 				}
@@ -208,6 +211,11 @@ namespace Communication
 			{
                 if (Logger != null)
                     Logger.WriteException(ex);
+
+                // The callback still gets a finished result; it holds no request, so ExtractAnswer
+                // gives an empty string, as the blocking form does.
+                if (requestCallback != null)
+                    requestCallback(Task.FromException(ex));
 			}	
 		}
 
