@@ -61,6 +61,7 @@ namespace Communication
             {
                 onSucceful();
             }
+            response.Dispose();
         }
         #endregion
 #endregion

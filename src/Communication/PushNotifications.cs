@@ -69,23 +69,23 @@ namespace Communication
 		                                    int page=1, int perPage=10)
 		{
 			// Only userID is required. Channel, device token and type narrow the query only when
-			// non-empty, and each is appended unencoded.
+			// non-empty, and each is escaped for the address.
 			if (!String.IsNullOrEmpty(userID))
 			{
 				string endpointString = "https://api.cloud.appcelerator.com/v1/push_notification/query.json";
 				endpointString += "?key=" + appKey;
-				endpointString += "&user_id=" + userID;
+				endpointString += "&user_id=" + Uri.EscapeDataString(userID);
 				if (!String.IsNullOrEmpty(channel))
 				{
-					endpointString += "&channel=" + channel;
+					endpointString += "&channel=" + Uri.EscapeDataString(channel);
 				}
 				if (!String.IsNullOrEmpty(deviceToken))
 				{
-					endpointString += "&device_token=" + deviceToken;
+					endpointString += "&device_token=" + Uri.EscapeDataString(deviceToken);
 				}
 				if (!String.IsNullOrEmpty(type))
 				{
-					endpointString += "&type=" + type;
+					endpointString += "&type=" + Uri.EscapeDataString(type);
 				}
 				endpointString += "&page=" + page;
 				endpointString += "&per_page=" + perPage;
@@ -153,11 +153,11 @@ namespace Communication
 				endpointString += "?key=" + appKey;
 				// For a DELETE, every parameter goes in the query string. userID is added only
 				// when given.
-				endpointString += "&channel=" + channel;
-				endpointString += "&device_token=" + deviceToken;
+				endpointString += "&channel=" + Uri.EscapeDataString(channel);
+				endpointString += "&device_token=" + Uri.EscapeDataString(deviceToken);
 				if (!String.IsNullOrEmpty(userID))
 				{
-					endpointString += "&user_id=" + userID;
+					endpointString += "&user_id=" + Uri.EscapeDataString(userID);
 				}
 				MakeRequest(callback, endpointString, "DELETE");
 			}
@@ -176,8 +176,8 @@ namespace Communication
 			{
 				string endpointString = "https://api.cloud.appcelerator.com/v1/push_notification/unsubscribe_token.json";
 				endpointString += "?key=" + appKey;
-				endpointString += "&channel=" + channel;
-				endpointString += "&device_token=" + deviceToken;
+				endpointString += "&channel=" + Uri.EscapeDataString(channel);
+				endpointString += "&device_token=" + Uri.EscapeDataString(deviceToken);
 				
 				MakeRequest(callback, endpointString, "DELETE");
 			}
