@@ -35,7 +35,7 @@ public class BLObjectGestures : MonoBehaviour
 	public void ResetTransformations()
 	{
 		mainTransform.position = initialTransform.position;
-		mainTransform.rotation = initialTransform.localRotation;
+		mainTransform.rotation = initialTransform.rotation;
 		transform.localScale = initialTransform.localScale;
 		
 		// Re-reads the targets so smoothing does not pull back toward old values.
@@ -49,7 +49,7 @@ public class BLObjectGestures : MonoBehaviour
 	struct InitialTransform
 	{
 		public Vector3 position;
-		public Quaternion localRotation;
+		public Quaternion rotation;
 		public Vector3 localScale;
 	}
 
@@ -58,7 +58,7 @@ public class BLObjectGestures : MonoBehaviour
 	void SetInitialTransform()
 	{
 		initialTransform.position = mainTransform.position;
-		initialTransform.localRotation = mainTransform.rotation;
+		initialTransform.rotation = mainTransform.rotation;
 		initialTransform.localScale = transform.localScale;
 	}
 
