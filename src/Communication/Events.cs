@@ -45,7 +45,7 @@ namespace Communication
 			// The body array alternates names and values, so its length must stay even and each
 			// value must directly follow its name. If a pair is dropped or moved, every later name
 			// is read against the wrong value.
-			string csv = MakeRequest(url, "POST", "application/x-www-form-urlencoded", new string[] {
+			return MakeRequest(url, "POST", "application/x-www-form-urlencoded", new string[] {
 								"name", name,
 								"start_time", ConvertTime(startTime),
 								"duration", (durationSeconds == null ? string.Empty : durationSeconds.ToString()),
@@ -57,8 +57,6 @@ namespace Communication
 								"details", details,
 								"place_id", placeID,
 								"user_id", userID });
-
-            return csv;
         }
     
         /// <summary>
@@ -79,9 +77,7 @@ namespace Communication
 
                 // DELETE carries no body here, so the content type is null and the pair array is
                 // empty. All arguments travel in the address.
-                string csv = MakeRequest(url, "DELETE", null, new string[0]);
-
-                return csv;
+                return MakeRequest(url, "DELETE", null, new string[0]);
             }
             else
             {
@@ -122,9 +118,7 @@ namespace Communication
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
-			string csv = MakeRequest(url, "GET", null, new string[0]);
-		
-			return csv;
+			return MakeRequest(url, "GET", null, new string[0]);
 		}
 		
         /// <summary>
@@ -152,9 +146,7 @@ namespace Communication
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
-			string csv = MakeRequest(url, "GET", null, new string[0]);
-		
-			return csv;
+			return MakeRequest(url, "GET", null, new string[0]);
 		}
 		
         /// <summary>
@@ -182,9 +174,7 @@ namespace Communication
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
-			string csv = MakeRequest(url, "GET", null, new string[0]);
-		
-			return csv;
+			return MakeRequest(url, "GET", null, new string[0]);
 		}
 		
         /// <summary>
@@ -212,9 +202,7 @@ namespace Communication
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
-			string csv = MakeRequest(url, "GET", null, new string[0]);
-		
-			return csv;
+			return MakeRequest(url, "GET", null, new string[0]);
 		}
 
         /// <summary>
@@ -270,9 +258,7 @@ namespace Communication
 			if (startTime != null)
 				url += "&start_time=" + Uri.EscapeDataString(WebObjectBase.ConvertTime(startTime));
 		
-			string csv = MakeRequest(url, "GET", null, new string[0]);
-		
-			return csv;
+			return MakeRequest(url, "GET", null, new string[0]);
 		}
 		
         /// <summary>
@@ -323,9 +309,7 @@ namespace Communication
 			if (endTime != null)
 				url += "&end_time=" + Uri.EscapeDataString(WebObjectBase.ConvertTime(endTime));
 		
-			string csv = MakeRequest(url, "GET", null, new string[0]);
-		
-			return csv;
+			return MakeRequest(url, "GET", null, new string[0]);
 		}
 
         /// <summary>
@@ -353,9 +337,7 @@ namespace Communication
 				url += "&event_id=" + eventID;
 				url += "&response_json_depth=" + responseJsonDepth;
 			
-				string csv = MakeRequest(url, "GET", null, new string[0]);
-			
-				return csv;
+				return MakeRequest(url, "GET", null, new string[0]);
 			}
             else
             {
@@ -393,9 +375,7 @@ namespace Communication
 				url += "&event_ids=" + eventIDsStr;
 				url += "&response_json_depth=" + responseJsonDepth;
 			
-				string csv = MakeRequest(url, "GET", null, new string[0]);
-			
-				return csv;
+				return MakeRequest(url, "GET", null, new string[0]);
 			}
             else
             {
@@ -433,9 +413,7 @@ namespace Communication
 				url += "&per_page=" + perPage;
 				url += "&response_json_depth=" + responseJsonDepth;
 			
-				string csv = MakeRequest(url, "GET", null, new string[0]);
-			
-				return csv;
+				return MakeRequest(url, "GET", null, new string[0]);
 			}
             else
             {
@@ -476,7 +454,7 @@ namespace Communication
 				// The body starts with the event_id pair, and the remaining names and values
 				// alternate in the same way as in Create. A null start time is passed to
 				// ConvertTime, just as recurring_until is.
-				string csv = MakeRequest(url, "PUT", "application/x-www-form-urlencoded", new string[] {
+				return MakeRequest(url, "PUT", "application/x-www-form-urlencoded", new string[] {
 								"event_id", eventID,
 								"name", name,
 								"start_time", ConvertTime(startTime),
@@ -488,8 +466,6 @@ namespace Communication
 								"recurring_until", WebObjectBase.ConvertTime(recuringUntil),
 								"details", details,
 								"place_id", placeID });
-
-            	return csv;
 			}
             else
             {

@@ -40,9 +40,7 @@ namespace Communication
 			if (!string.IsNullOrEmpty(orderString))
 				url += "&order=" + orderString;
 		
-			string csv = MakeRequest(url, "GET", null, new string[0]);
-		
-			return csv;
+			return MakeRequest(url, "GET", null, new string[0]);
 		}
 		#endregion
     }
