@@ -103,7 +103,6 @@ public class BLDoorController : MonoBehaviour
 		{
 			tapGesture.StateChanged += (sender, e) =>
 			{
-				var gesture = sender as TapGesture;
 				if (e.State == Gesture.GestureState.Recognized)
 				{
 					Interact();

@@ -33,20 +33,17 @@ public class BLLayersSwitch : MonoBehaviour {
 
 		for (int i = 0; i < renderers.Length; i++)
 		{
-			Renderer item = renderers[i];
-			item.enabled = status;
+			renderers[i].enabled = status;
 		}
 		
 		for (int i = 0; i < lights.Length; i++)
 		{
-			Light item = lights[i];
-			item.enabled = status;
+			lights[i].enabled = status;
 		}
 
 		for (int i = 0; i < lensFlares.Length; i++)
 		{
-			LensFlare item = lensFlares[i];
-			item.enabled = status;
+			lensFlares[i].enabled = status;
 		}
 	}
 
@@ -65,22 +62,20 @@ public class BLLayersSwitch : MonoBehaviour {
 		{
 			for (int i = 0; i < layerObjects.Length; i++)
 			{
-				GameObject item = layerObjects[i];
-				SetVisibilityStatus(item, true);
+				SetVisibilityStatus(layerObjects[i], true);
 			}
 		}
 		else
 		{
 			for (int i = 0; i < layerObjects.Length; i++)
 			{
-				GameObject item = layerObjects[i];
 				if (i <= currentLayer)
 				{
-					SetVisibilityStatus(item, true);
+					SetVisibilityStatus(layerObjects[i], true);
 				}
 				else
 				{
-					SetVisibilityStatus(item, false);
+					SetVisibilityStatus(layerObjects[i], false);
 				}
 			}
 		}
