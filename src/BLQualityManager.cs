@@ -26,7 +26,7 @@ public class BLQualityManager : MonoBehaviour
 		int cores = SystemInfo.processorCount;
 		
 		// The 120000 is added on top of the screen area: 1280x720 gives 1041600.
-		float pixels = ((float) (Screen.width * Screen.height + 120000));
+		float pixels = Screen.width * Screen.height + 120000;
 		
 		float targetFill = pixels * (minFramerate / 1000000.0f);
 		
